@@ -1,0 +1,216 @@
+using System;
+using System.IO;
+using am.an;
+
+namespace App.Archive {
+	/// <summary>
+	/// Holds a file system tar archive that is being added-to or extracted.
+	/// </summary>
+	public class LzmaTarWriter : System.IDisposable {
+
+		///#Region "Fields, Properties, and Events"
+		private ru _tarballStreamWrapper;
+		private System.IO.Stream _tarballStream;
+		private System.IO.Stream _lzmaStream;
+		private ro _tar;
+
+		public event System.EventHandler<te> ProgressEvent;
+
+		///#End Region
+
+		//			'Process Flow:
+		//			'	Create Archive
+		//			'		- Open a TarStreamWrapper with a non-disk (or temp disk) backing stream.  This buffers the tarball before writing it to the lzma stream, saving resources.
+		//			'	Write Files
+		//			'		- Write all files to the TarStream with progress.
+		//			'	Finalize
+		//			'	Code/writeout
+		//			'		- Open final file and lzma codestream
+		//			'		- Write LZMA header
+		//			'		- write code progress to lzma stream
+
+		///#Region "Constructors and Dtor"
+		public LzmaTarWriter(string rootPath, bool inMemory) {
+			if (inMemory) {
+				_tarballStream = new System.IO.MemoryStream();
+			} else {
+				_tarballStream = new System.IO.FileStream(System.IO.Path.GetTempFileName(), System.IO.FileMode.Create);
+			}
+
+			_tarballStreamWrapper = new ru(_tarballStream);
+			_tar = ro.bpw(_tarballStreamWrapper);
+			_tar.RootPath = rootPath.Replace('\\', '/');
+		}
+
+		///#End Region
+
+		///#Region "Methods"
+
+		/// <summary>
+		/// Add a single file to the tarball specified.
+		/// </summary>
+		public void AddFile(System.IO.FileInfo fi) {
+			if (IsFinishedAdding) {
+				throw new System.InvalidOperationException(TextLookup.cak(""));
+			}
+
+			if (!fi.Exists) {
+				throw new System.IO.FileNotFoundException(TextLookup.cak(""), fi.FullName);
+			}
+
+			sp entry = sp.bti(fi.FullName);
+			_tar.bqe(entry, false);
+		}
+
+		/// <summary>
+		/// Add a directory, and all subdirs and files within.
+		/// </summary>
+		public void AddDirectory(System.IO.DirectoryInfo di) {
+			if (IsFinishedAdding) {
+				throw new System.InvalidOperationException(TextLookup.cak(""));
+			}
+
+			if (!di.Exists) {
+				throw new System.IO.DirectoryNotFoundException(TextLookup.cak("") + di.FullName);
+			}
+
+			sp entry = sp.bti(di.FullName);
+			_tar.bqe(entry, true);
+		}
+
+		/// <summary>
+		/// Finalize the archive, so it is ready for writing out
+		/// </summary>
+		public void Finish() {
+			ru wrapper = _tarballStreamWrapper;
+			wrapper.brf();
+			_tarballStreamWrapper.Flush();
+			_tarballStreamWrapper.Seek(0, System.IO.SeekOrigin.Begin);
+
+			IsFinishedAdding = true;
+		}
+
+		/// <summary>
+		/// Writeout only the tarball, and none of the other stream stuff.
+		/// </summary>
+		public void WriteTarballToFile(string fileName) {
+			if (!IsFinishedAdding) {
+				throw new System.InvalidOperationException(TextLookup.cak(""));
+			}
+
+			using (System.IO.FileStream output = new System.IO.FileStream(fileName, System.IO.FileMode.Create)) {
+				byte[] buffer = new byte[4096];
+				int count = _tarballStreamWrapper.Read(buffer, 0, 4096);
+
+				while (count != 0) {
+					output.Write(buffer, 0, count);
+					count = _tarballStreamWrapper.Read(buffer, 0, 4096);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Open the output stream, write out the lzma file, and perform the coding.
+		/// </summary>
+		public void CompressToFile(string fileName) {
+			if (!IsFinishedAdding) {
+				throw new System.InvalidOperationException(TextLookup.cak(""));
+			}
+
+			_lzmaStream = new System.IO.FileStream(fileName, System.IO.FileMode.Create);
+
+			// setup LZMA
+			bool endMarker = false;
+			bool streamMode = false;
+			ao.sf[] propIds = new ao.sf[8];
+			object[] properties = new object[8];
+			propIds[0] = ao.sf.DictionarySize;
+			properties[0] = 16777216; // very important to set this higher then the source block size!
+			propIds[1] = ao.sf.PosStateBits;
+			properties[1] = 2;
+			propIds[2] = ao.sf.LitContextBits;
+			properties[2] = 3;
+			propIds[3] = ao.sf.LitPosBits;
+			properties[3] = 0;
+			propIds[4] = ao.sf.Algorithm;
+			properties[4] = 2;
+			propIds[5] = ao.sf.NumFastBytes;
+			properties[5] = 256;
+			propIds[6] = ao.sf.MatchFinder;
+			properties[6] = TextLookup.cak("aŶȵ");
+			propIds[7] = ao.sf.EndMarker;
+			properties[7] = endMarker;
+			ao.ap.aq.sa encoder = new ao.ap.aq.sa();
+			encoder.SetCoderProperties(propIds, properties);
+			encoder.WriteCoderProperties(_lzmaStream);
+
+			// Include the file size as part of the header.
+			// Size is in little-indian, as is .lzma format.
+			long fileSize;
+			if (endMarker || streamMode) {
+				fileSize = -1;
+			} else {
+				fileSize = _tarballStream.Length;
+			}
+
+			for (int i = 0; i < 8; i++) {
+				_lzmaStream.WriteByte((byte)(fileSize >> (8 * i)));
+			}
+
+			// Add the progress handler
+			string progressName = TextLookup.cak("");
+			System.EventHandler<te> handler = new System.EventHandler<te>(OnCoderProgress);
+
+			tc progress = new tc(progressName, handler, _tarballStreamWrapper.Length, false);
+			encoder.Code(_tarballStreamWrapper, _lzmaStream, -1, -1, progress);
+
+			// All done.
+			_lzmaStream.Flush();
+		}
+
+		private void OnCoderProgress(object sender, te e) {
+			RaiseProgress(e);
+		}
+
+		/// <summary>
+		/// Raise the ProgressEvent
+		/// </summary>
+		protected void RaiseProgress(te args) {
+			System.EventHandler<te> handler = ProgressEvent;
+			if (handler != null) {
+				handler(this, args);
+			}
+		}
+
+		#region IDisposable Support
+		/// <summary>
+		/// Dtor
+		/// </summary>
+		public void Dispose() {
+			this.Dispose(true);
+			System.GC.SuppressFinalize(this);
+		}
+
+		protected virtual void Dispose(bool disposing) {
+			if (!disposing) {
+				return;
+			}
+
+			_tarballStreamWrapper.Close();
+
+			if (_lzmaStream != null) {
+				_lzmaStream.Close();
+			}
+		}
+		#endregion
+		///#End Region
+
+		///#Region "Other Members"
+		/// <summary>
+		/// Indicate that the tarball is fully completed and ready for writing.
+		/// </summary>
+		public bool IsFinishedAdding{ get; private set; }
+
+		///#End Region
+	}
+}

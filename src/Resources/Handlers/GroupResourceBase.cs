@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using App.FileTypes;
+
+namespace App.Resources.Handlers {
+	/// <summary>
+	/// Basis for resources made of group members.
+	/// </summary>
+	public abstract class GroupResourceBase : Resource {
+		protected GroupResourceBase(DocumentContext reference, byte[] original) :
+			base(reference, original) {
+		}
+
+		/// <summary>
+		/// Members of the group.
+		/// </summary>
+		public abstract ItemCollection Members { get; }
+
+		#region core overrides
+
+		protected internal override void OnRemove(bool noOperation, Resource.CloseEditorHandler closeEditor) {
+			IEnumerator<IResourceItem> enumerator;
+
+			enumerator = Members.GetEnumerator();
+			using (enumerator) {
+				while (enumerator.MoveNext()) {
+					var member = enumerator.Current;
+					closeEditor(member.ResourceData.Lang);
+				}
+			}
+		}
+
+		#endregion
+	}
+}
