@@ -200,13 +200,26 @@ namespace App
 		{
 			string Url = "https://www.facebook.com/SampleProductPage";
 
-			Process.Start(Url);
+			OpenPage(Url);
 		}
 
 		private void PictureBox3_Click(object sender, EventArgs e)
 		{
 			string Url = "https://www.patreon.com/SampleAuthor";
-			Process.Start(Url);
+			OpenPage(Url);
+		}
+
+		// Mono's Process.Start never hands a web address on to the desktop's opener: there, xdg-open is asked.
+		private static void OpenPage(string Url)
+		{
+			if (Environment.OSVersion.Platform == PlatformID.Unix)
+			{
+				Process.Start("xdg-open", Url);
+			}
+			else
+			{
+				Process.Start(Url);
+			}
 		}
 
 		private void Panel1_Paint(object sender, PaintEventArgs e)

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using am.an;
+using ICSharpCode.SharpZipLib.Tar;
 
 namespace App.Archive {
 	/// <summary>
@@ -12,7 +13,7 @@ namespace App.Archive {
 		private ru _tarballStreamWrapper;
 		private System.IO.Stream _tarballStream;
 		private System.IO.Stream _lzmaStream;
-		private ro _tar;
+		private TarArchive _tar;
 
 		public event System.EventHandler<te> ProgressEvent;
 
@@ -38,7 +39,7 @@ namespace App.Archive {
 			}
 
 			_tarballStreamWrapper = new ru(_tarballStream);
-			_tar = ro.bpw(_tarballStreamWrapper);
+			_tar = TarArchive.CreateOutputTarArchive(_tarballStreamWrapper);
 			_tar.RootPath = rootPath.Replace('\\', '/');
 		}
 
@@ -58,8 +59,8 @@ namespace App.Archive {
 				throw new System.IO.FileNotFoundException(TextLookup.cak(""), fi.FullName);
 			}
 
-			sp entry = sp.bti(fi.FullName);
-			_tar.bqe(entry, false);
+			TarEntry entry = TarEntry.CreateEntryFromFile(fi.FullName);
+			_tar.WriteEntry(entry, false);
 		}
 
 		/// <summary>
@@ -74,8 +75,8 @@ namespace App.Archive {
 				throw new System.IO.DirectoryNotFoundException(TextLookup.cak("") + di.FullName);
 			}
 
-			sp entry = sp.bti(di.FullName);
-			_tar.bqe(entry, true);
+			TarEntry entry = TarEntry.CreateEntryFromFile(di.FullName);
+			_tar.WriteEntry(entry, true);
 		}
 
 		/// <summary>
@@ -98,6 +99,8 @@ namespace App.Archive {
 				throw new System.InvalidOperationException(TextLookup.cak(""));
 			}
 
+			// Read the tarball from its start, whatever was read of it before.
+			_tarballStreamWrapper.Seek(0, System.IO.SeekOrigin.Begin);
 			using (System.IO.FileStream output = new System.IO.FileStream(fileName, System.IO.FileMode.Create)) {
 				byte[] buffer = new byte[4096];
 				int count = _tarballStreamWrapper.Read(buffer, 0, 4096);
@@ -117,6 +120,7 @@ namespace App.Archive {
 				throw new System.InvalidOperationException(TextLookup.cak(""));
 			}
 
+			_tarballStreamWrapper.Seek(0, System.IO.SeekOrigin.Begin);
 			_lzmaStream = new System.IO.FileStream(fileName, System.IO.FileMode.Create);
 
 			// setup LZMA
