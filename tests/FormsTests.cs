@@ -71,27 +71,38 @@ public class FormsTests : IDisposable {
 		return seen;
 	}
 
-	private static HttpListener Serve(string prefix, Dictionary<string, byte[]> files) {
-		HttpListener listener = new HttpListener();
-		listener.Prefixes.Add(prefix);
-		listener.Start();
-		new Thread(() => {
-			while (listener.IsListening) {
-				try {
-					HttpListenerContext context = listener.GetContext();
-					byte[] body;
-					if (files.TryGetValue(context.Request.Url.AbsolutePath, out body)) {
-						context.Response.ContentLength64 = body.Length;
-						context.Response.OutputStream.Write(body, 0, body.Length);
-					} else {
-						context.Response.StatusCode = 404;
-					}
-					context.Response.Close();
-				} catch (Exception) {
+	// Serves the files from another process: an HttpListener in the test host makes Mono crash when the host unloads.
+	private Server Serve(int port, Dictionary<string, byte[]> files) {
+		string root = Path.Combine(_dir, "www" + port);
+		foreach (KeyValuePair<string, byte[]> file in files) {
+			Directory.CreateDirectory(Path.GetDirectoryName(root + file.Key));
+			File.WriteAllBytes(root + file.Key, file.Value);
+		}
+		Server server = new Server(Process.Start(new ProcessStartInfo("python3", "-m http.server " + port + " --bind 127.0.0.1 -d " + root) { UseShellExecute = false }));
+		Assert.True(Pump(() => {
+			try {
+				using (new TcpClient("127.0.0.1", port)) {
+					return true;
 				}
+			} catch (SocketException) {
+				return false;
 			}
-		}) { IsBackground = true }.Start();
-		return listener;
+		}));
+		return server;
+	}
+
+	private sealed class Server : IDisposable {
+		private readonly Process _process;
+
+		public Server(Process process) {
+			_process = process;
+		}
+
+		public void Dispose() {
+			_process.Kill();
+			_process.WaitForExit();
+			_process.Dispose();
+		}
 	}
 
 	private static Dictionary<string, byte[]> Snapshot(string version, byte[] installer) {
@@ -152,7 +163,7 @@ public class FormsTests : IDisposable {
 		main.Show();
 		SplashForm about = AppForms.Forms.AProposDe;
 		about.Show();
-		using (Serve("http://+:80/mysvtb/", Snapshot("99.0", File.ReadAllBytes(parameters.OutputAssembly)))) {
+		using (Serve(80, Snapshot("99.0", File.ReadAllBytes(parameters.OutputAssembly)))) {
 			List<string> messages = Answer(() => about.CommandLink1.PerformClick());
 			Assert.Equal(new[] { "Aucune mise à jour", "Installation" }, messages.Select(m => m.Split(':')[0]));
 		}
@@ -166,7 +177,7 @@ public class FormsTests : IDisposable {
 	public void About_OlderVersionOrServerDown_ShowsItsMessage() {
 		SplashForm about = AppForms.Forms.AProposDe;
 		about.Show();
-		using (Serve("http://+:80/mysvtb/", Snapshot("0.1", new byte[0]))) {
+		using (Serve(80, Snapshot("0.1", new byte[0]))) {
 			Assert.Equal(new[] { "Échec: Une erreur s'est produite" + Environment.NewLine + Environment.NewLine +
 				"La version distante est plus ancienne que la version locale!?" }, Answer(() => about.CommandLink1.PerformClick()));
 		}
@@ -198,7 +209,7 @@ public class FormsTests : IDisposable {
 		random.NextBytes(first);
 		random.NextBytes(second);
 		using (Form window = new Form())
-		using (Serve("http://127.0.0.1:" + port + "/", new Dictionary<string, byte[]> { { "/a.zip", first }, { "/b.zip", second } })) {
+		using (Serve(port, new Dictionary<string, byte[]> { { "/a.zip", first }, { "/b.zip", second } })) {
 			IntPtr handle = window.Handle;
 			int thread = Thread.CurrentThread.ManagedThreadId;
 			List<string> events = new List<string>();
