@@ -86,6 +86,12 @@ namespace af.ag {
 				flags |= TextFormatFlags.WordEllipsis;
 			}
 			Rectangle bounds = ClientRectangle;
+			// Text on glass: a soft light glow behind it, so that dark text reads on the black (glass) client area.
+			for (int i = 0; i < 49; i++) {
+				Rectangle glow = bounds;
+				glow.Offset(i % 7 - 3, i / 7 - 3);
+				TextRenderer.DrawText(e.Graphics, Text, Font, glow, Color.FromArgb(32, Color.White), flags);
+			}
 			if (_shadowEnabled) {
 				Rectangle shadow = bounds;
 				shadow.Offset(2, 2);
