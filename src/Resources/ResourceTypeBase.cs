@@ -89,7 +89,7 @@ namespace App.Resources {
 			return IsExtensionContained(pathOrExtension, extensions);
 		}
 
-		protected static byte[] ReadFileBytes(Stream input) {
+		protected internal static byte[] ReadFileBytes(Stream input) {
 			using (var buffer = new MemoryStream()) {
 				input.CopyTo(buffer);
 				return buffer.ToArray();

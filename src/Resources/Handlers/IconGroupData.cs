@@ -117,11 +117,7 @@ namespace App.Resources.Handlers {
 		/// </summary>
 		public IconGroupData(Stream input) {
 			Members = new ItemCollection();
-			byte[] data;
-			using (var buffer = new MemoryStream()) {
-				input.CopyTo(buffer);
-				data = buffer.ToArray();
-			}
+			byte[] data = ResourceTypeBase.ReadFileBytes(input);
 			using (var reader = new BinaryReader(new MemoryStream(data))) {
 				int count = ReadHeader(reader);
 				for (int i = 0; i < count; i++) {
