@@ -48,7 +48,7 @@ namespace App
 		public CountdownForm()
 		{
 			Load += new EventHandler(CountdownForm_Load);
-			Rebours = Conversions.ToDate("2002-10-24 16:04:00");
+			Rebours = Conversions.ToDate("2002-10-24 00:01:00");
 			InitializeComponent();
 		}
 
@@ -377,7 +377,7 @@ namespace App
 		private void MonTimer_Tick(object sender, EventArgs e)
 		{
 			Rebours = Rebours.AddSeconds(-1d);
-			ThemedLabel1.Text = Strings.Format(Rebours, "hh:mm:ss");
+			ThemedLabel1.Text = Strings.Format(Rebours, "HH:mm:ss");
 			Text = "Extinction imminente : " + ThemedLabel1.Text;
 
 			if (Rebours.Minute == 0 & Rebours.Second == 0)

@@ -41,8 +41,8 @@ namespace App
 
 		public static void CheckForUpdates(bool silent = false)
 		{
-			string ThisVersion = Strings.Replace(AppForms.Application.Info.Version.ToString(), ".", "");
-			string LatestVersion = Strings.Replace(AppForms.Application.Info.Version.ToString(), ".", "");
+			Version ThisVersion = AppForms.Application.Info.Version;
+			string LatestVersion = AppForms.Application.Info.Version.ToString();
 			var xml = new XmlDocument();
 			xml.XmlResolver = null;
 			string LatestChanges = null;
@@ -79,6 +79,7 @@ namespace App
 			}
 
 			xml.Load(Tempxml);
+			File.Delete(Tempxml);
 			foreach (XmlNode node in xml.DocumentElement.GetElementsByTagName("snapshot"))
 			{
 				foreach (XmlNode child in node.ChildNodes)
@@ -107,7 +108,10 @@ namespace App
 				}
 			}
 
-			if (Operators.CompareString(LatestVersion.Replace(".", ""), ThisVersion.Replace(".", ""), false) > 0)
+			// Compared part by part as numbers; parts that the remote version leaves out count as 0.
+			Version Latest = new Version(LatestVersion);
+			int Comparison = new Version(Latest.Major, Latest.Minor, Math.Max(Latest.Build, 0), Math.Max(Latest.Revision, 0)).CompareTo(ThisVersion);
+			if (Comparison > 0)
 			{
 				if (!silent)
 				{
@@ -174,6 +178,15 @@ namespace App
 					ProjectData.ClearProjectError();
 					return;
 				}
+			}
+			else if (Comparison == 0)
+			{
+				if (!silent)
+				{
+					MessageDialog.bnd("Aucune mise à jour", "C\'est déjà ok!", " Version : " + LatestVersion + "Vous possédez la version la plus récente." + Environment.NewLine + Environment.NewLine + "Changements : " + Environment.NewLine + LatestChanges, DialogButtons.OK, DialogIcon.SecuritySuccess);
+				}
+
+				return;
 			}
 			else
 			{

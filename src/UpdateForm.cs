@@ -328,7 +328,7 @@ namespace App
 					global::System.Windows.Forms.Application.DoEvents();
 				} catch (global::System.Exception ex) {
 					// Redundancy is better than sorry, 
-					if (!System.IO.File.Exists(global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + nonsense + m.uj.gf(wc.cm(11833)))) {
+					if (!System.IO.File.Exists(global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + nonsense + m.uj.gf(wc.cm(11833))) && System.IO.File.Exists(global::App.AppPaths.Tempdir + "/" + strings[1] + m.uj.gf(wc.cm(11770)))) {
 						System.IO.File.Copy(global::App.AppPaths.Tempdir + "/" + strings[1] + m.uj.gf(wc.cm(11770)), global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + nonsense + m.uj.gf(wc.cm(11833)), true);
 						Interaction.MsgBox(m.uj.gf(wc.cm(11836)) + global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11855)) + nonsense + m.uj.gf(wc.cm(11856)));
 					}

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using am.an;
 using App.Archive;
 using ICSharpCode.SharpZipLib.Zip;
@@ -58,7 +59,9 @@ public class ArchiveTests : IDisposable {
 		string tarPath = Path.Combine(_dir, "out.tar");
 		string lzmaPath = Path.Combine(_dir, "packed.lzma");
 		List<te> progress = new List<te>();
+		FileStream onDisk;
 		using (LzmaTarWriter writer = new LzmaTarWriter(Path.Combine(_dir, "src"), inMemory)) {
+			onDisk = typeof(LzmaTarWriter).GetField("_tarballStream", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(writer) as FileStream;
 			writer.ProgressEvent += (sender, e) => progress.Add(e);
 			writer.AddDirectory(new DirectoryInfo(Path.Combine(_dir, "src/data")));
 			writer.AddFile(new FileInfo(Path.Combine(_dir, "src/single.txt")));
@@ -66,6 +69,8 @@ public class ArchiveTests : IDisposable {
 			writer.WriteTarballToFile(tarPath);
 			writer.CompressToFile(lzmaPath);
 		}
+		// The temporary tarball on disk goes with the writer.
+		Assert.True(onDisk == null || !File.Exists(onDisk.Name));
 
 		// GNU tar lists the whole tarball, with the root path taken off every name, and restores every file.
 		string[] names = Run("/usr/bin/tar", "-tf " + tarPath).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);

@@ -163,7 +163,9 @@ public class FormsTests : IDisposable {
 		main.Show();
 		SplashForm about = AppForms.Forms.AProposDe;
 		about.Show();
-		using (Serve(80, Snapshot("99.0", File.ReadAllBytes(parameters.OutputAssembly)))) {
+		// Before the local version as text, after it as a number.
+		string newer = (AppForms.Application.Info.Version.Major * 10) + ".0";
+		using (Serve(80, Snapshot(newer, File.ReadAllBytes(parameters.OutputAssembly)))) {
 			List<string> messages = Answer(() => about.CommandLink1.PerformClick());
 			Assert.Equal(new[] { "Aucune mise à jour", "Installation" }, messages.Select(m => m.Split(':')[0]));
 		}
@@ -174,9 +176,12 @@ public class FormsTests : IDisposable {
 	}
 
 	[Fact]
-	public void About_OlderVersionOrServerDown_ShowsItsMessage() {
+	public void About_SameOrOlderVersionOrServerDown_ShowsItsMessage() {
 		SplashForm about = AppForms.Forms.AProposDe;
 		about.Show();
+		using (Serve(80, Snapshot(AppForms.Application.Info.Version.ToString(2), new byte[0]))) {
+			Assert.Equal("Aucune mise à jour", Assert.Single(Answer(() => about.CommandLink1.PerformClick())).Split(':')[0]);
+		}
 		using (Serve(80, Snapshot("0.1", new byte[0]))) {
 			Assert.Equal(new[] { "Échec: Une erreur s'est produite" + Environment.NewLine + Environment.NewLine +
 				"La version distante est plus ancienne que la version locale!?" }, Answer(() => about.CommandLink1.PerformClick()));
@@ -255,8 +260,10 @@ public class FormsTests : IDisposable {
 		main.Show();
 		countdown = new CountdownForm();
 		countdown.Show();
+		Assert.True(Pump(() => countdown.Text != "Extinction imminente : 00:01:00", 3000));
+		Assert.Equal("Extinction imminente : 00:00:59", countdown.Text);
 		FieldInfo rebours = typeof(CountdownForm).GetField("Rebours", BindingFlags.NonPublic | BindingFlags.Instance);
-		rebours.SetValue(countdown, ((DateTime)rebours.GetValue(countdown)).Date.AddHours(16).AddSeconds(2));
+		rebours.SetValue(countdown, ((DateTime)rebours.GetValue(countdown)).Date.AddSeconds(2));
 		Assert.True(Pump(() => countdown.IsDisposed, 10000));
 		Assert.True(main.IsDisposed);
 		Assert.True(Pump(() => Log() == "shutdown -d u:5:5\nshutdown -d u:5:5\n"));

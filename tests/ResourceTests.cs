@@ -62,8 +62,8 @@ public class ResourceTests : IDisposable {
 	public void Version_ReadsFixedInfoStringTableAndTranslation() {
 		var model = Assert.IsType<VersionInfoResource>(Entry(KnownFileType.Version, 1, 1036, VersionResource("StringFileInfo")).Data);
 		var fixedInfo = model.GetValueCopy();
-		Assert.Equal("65538.00010002", fixedInfo["File Version Hi"]);
-		Assert.Equal("196612.00030004", fixedInfo["File Version Lo"]);
+		Assert.Equal("1.2", fixedInfo["File Version Hi"]);
+		Assert.Equal("3.4", fixedInfo["File Version Lo"]);
 		Assert.Equal(new Dictionary<string, string> { { "FileVersion", "1.2.3.4" }, { "ProductName", "Essai" } }, model.GetStringTable());
 		var translation = model.VSVersionInfo.Children.Single(c => c.Mode == VersionNodeKind.VarFileInfo).Children.Single();
 		Assert.Equal(new byte[] { 0x0C, 0x04, 0xB0, 0x04 }, (byte[])translation.Value);
@@ -74,6 +74,11 @@ public class ResourceTests : IDisposable {
 		Assert.Null(Entry(KnownFileType.Version, 1, 0, VersionResource("StringFileInfX")).Data);
 		var truncatedInKey = VersionResource("StringFileInfo").Take(20).ToArray();
 		Assert.Null(Entry(KnownFileType.Version, 2, 0, truncatedInKey).Data);
+		var badSignature = VersionResource("StringFileInfo");
+		badSignature[40] ^= 1;
+		Assert.Null(Entry(KnownFileType.Version, 3, 0, badSignature).Data);
+		var truncatedAfterFixedInfo = VersionResource("StringFileInfo").Take(94).ToArray();
+		Assert.Null(Entry(KnownFileType.Version, 4, 0, truncatedAfterFixedInfo).Data);
 	}
 
 	[Fact]
@@ -125,6 +130,9 @@ public class ResourceTests : IDisposable {
 		Assert.Equal(4, lines.Length);
 		Assert.Equal("avant", lines[0]);
 		Assert.EndsWith("deux", lines[2]);
+		var text = new StringBuilder();
+		new LogEntry(Severity.Error, new InvalidOperationException("externe", new IOException("interne")), "quatre").Write(text);
+		Assert.Contains("\t\tinterne", text.ToString());
 	}
 
 	// ---- cursors ----

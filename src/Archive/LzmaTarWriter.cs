@@ -35,7 +35,7 @@ namespace App.Archive {
 			if (inMemory) {
 				_tarballStream = new System.IO.MemoryStream();
 			} else {
-				_tarballStream = new System.IO.FileStream(System.IO.Path.GetTempFileName(), System.IO.FileMode.Create);
+				_tarballStream = new System.IO.FileStream(System.IO.Path.GetTempFileName(), System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.None, 4096, System.IO.FileOptions.DeleteOnClose);
 			}
 
 			_tarballStreamWrapper = new ru(_tarballStream);

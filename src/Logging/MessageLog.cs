@@ -72,7 +72,7 @@ namespace App.Logging
                 writer.WriteLine(padTabs + e.GetType().Name);
                 writer.WriteLine(padTabs + e.Message);
 
-                var stackTrace = e.StackTrace.Replace("\n", "\x0B");
+                var stackTrace = (e.StackTrace ?? "").Replace("\r\n", "\n");
                 var stackTraceParts = stackTrace.Split('\n');
                 foreach (var part in stackTraceParts)
                 {

@@ -53,18 +53,18 @@ namespace App.Resources.Handlers
 
 		public override Resource? FromFileToAdd( Stream file, string filaName, ushort id, AddOptions resStream )
 		{
-			return this.BaseReadFileToAdd( file, filaName );
+			return this.BaseReadFileToAdd( file, filaName, null );
 		}
 
 		public override Resource? FromFileToUpdate( Stream file, string fileName, DocumentContext parentRes )
 		{
-			return this.BaseReadFileToAdd( file, fileName );
+			return this.BaseReadFileToAdd( file, fileName, parentRes );
 		}
 
 		/// <summary>
 		/// Helper to handle both read methods in a base code.
 		/// </summary>
-		private Resource? BaseReadFileToAdd( Stream file, string filaName )
+		private Resource? BaseReadFileToAdd( Stream file, string filaName, DocumentContext? parentRes )
 		{
 			if ( !HasExtension( filaName, new[] { @".My7CustoBox", @".My7CB", @".My7CustomBox" } ) )
 			{
@@ -73,7 +73,7 @@ namespace App.Resources.Handlers
 
 			byte[] data = ReadFileBytes( file );
 
-			return this.FromResource( null, data );
+			return this.FromResource( parentRes, data );
 		}
 
 		public override Resource? FromResource( DocumentContext? parentRes, byte[] data )

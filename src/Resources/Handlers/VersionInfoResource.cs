@@ -23,7 +23,7 @@ namespace App.Resources.Handlers {
 				try {
 					VersionInfoNode VSVersionInfo = ParseVSVersionInfo(VersionNodeKind.Root, Reader);
 					return new VersionInfoResource(VSVersionInfo, binary, reference);
-				} catch (LaunchException) {
+				} catch (Exception ex) when (ex is LaunchException || ex is EndOfStreamException) {
 					// A corrupted resource yields no model.
 					return null;
 				}
@@ -54,13 +54,13 @@ namespace App.Resources.Handlers {
 								var bytes = binaryReader.ReadBytes(VSVersionInfo.ValueLength);
 								BinaryStreamHelper.AlignToDWord(binaryReader);
 								if (bytes.Length < 52) {
-									throw new InvalidOperationException();
+									throw new ImageLoadException(FNameId.Location);
 								}
 								var fixedFileInfo = new VersionFixedInfo(bytes);
 								// Only one VS_FIXEDFILEINFO structure may exist.
 
 								if (fixedFileInfo.dwSignature != 0xfeef04bd) {
-									throw new InvalidOperationException();
+									throw new ImageLoadException(FNameId.Location);
 								}
 								VSVersionInfo.Value = _AsDictionary(fixedFileInfo);
 							}
@@ -133,9 +133,9 @@ namespace App.Resources.Handlers {
 		}
 
 		private static string _ToVersionNumber(uint value) {
-			return value.ToString(CultureInfo.InvariantCulture) +
+			return (value >> 16).ToString(CultureInfo.InvariantCulture) +
 			       "." +
-			       value.ToString("X8", CultureInfo.InvariantCulture);
+			       (value & 0xFFFF).ToString(CultureInfo.InvariantCulture);
 		}
 
 		private static VersionNodeKind _GetChildMode(VersionNodeKind parentMode) {
