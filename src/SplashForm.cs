@@ -42,7 +42,7 @@ namespace App
 		public static void CheckForUpdates(bool silent = false)
 		{
 			Version ThisVersion = AppForms.Application.Info.Version;
-			string LatestVersion = AppForms.Application.Info.Version.ToString();
+			string LatestVersion = ThisVersion.ToString();
 			var xml = new XmlDocument();
 			xml.XmlResolver = null;
 			string LatestChanges = null;
@@ -196,11 +196,6 @@ namespace App
 				}
 
 				return;
-			}
-
-			if (File.Exists(Tempxml))
-			{
-				File.Delete(Tempxml);
 			}
 		}
 
