@@ -1,6 +1,6 @@
-// Stand-in for the LZMA SDK encoder that the program linked in: ao.sf (the coder property ids), ao.ICodeProgress (what
-// Code reports to) and ao.ap.aq.sa (the encoder). The coding is handed on to SharpCompress's LZMA encoder stream
-// (SharpCompress.Compressors.LZMA.LzmaStream), so the output is a real .lzma stream.
+// Stand-in for the LZMA SDK encoder that the program linked in: ao.sf (the coder property ids) and ao.ap.aq.sa (the
+// encoder), which reports to SharpCompress's ICodeProgress. The coding is handed on to SharpCompress's LZMA encoder
+// stream (SharpCompress.Compressors.LZMA.LzmaStream), so the output is a real .lzma stream.
 
 using System;
 using System.IO;
@@ -20,13 +20,6 @@ namespace ao {
 		MatchFinder = 9,
 		Algorithm = 12,
 		EndMarker = 14
-	}
-
-	/// <summary>
-	/// What the encoder reports to while it codes: the bytes read in and written out so far.
-	/// </summary>
-	public interface ICodeProgress {
-		void SetProgress(long inSize, long outSize);
 	}
 }
 
@@ -98,7 +91,7 @@ namespace ao.ap.aq {
 		/// Codes inStream (inSize bytes, or to its end when inSize is -1) into outStream as raw LZMA data, reporting to
 		/// progress after each block read. outSize is not used by the encoder, as in the LZMA SDK.
 		/// </summary>
-		public void Code(Stream inStream, Stream outStream, long inSize, long outSize, ao.ICodeProgress progress) {
+		public void Code(Stream inStream, Stream outStream, long inSize, long outSize, ICodeProgress progress) {
 			LzmaStream coder = _coder != null && _coderOutput == outStream ? _coder : new LzmaStream(_properties, false, outStream);
 			_coder = null;
 			_coderOutput = null;

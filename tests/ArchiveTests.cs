@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using am.an;
 using App.Archive;
 using ICSharpCode.SharpZipLib.Zip;
 using Xunit;
@@ -58,7 +57,7 @@ public class ArchiveTests : IDisposable {
 
 		string tarPath = Path.Combine(_dir, "out.tar");
 		string lzmaPath = Path.Combine(_dir, "packed.lzma");
-		List<te> progress = new List<te>();
+		List<ProgressEventArgs> progress = new List<ProgressEventArgs>();
 		FileStream onDisk;
 		using (LzmaTarWriter writer = new LzmaTarWriter(Path.Combine(_dir, "src"), inMemory)) {
 			onDisk = typeof(LzmaTarWriter).GetField("_tarballStream", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(writer) as FileStream;

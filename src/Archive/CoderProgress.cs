@@ -1,9 +1,9 @@
-namespace am.an {
+namespace App.Archive {
 	/// <summary>
 	/// How far the coding is: Done bytes of Total coded.
 	/// </summary>
-	public class te : System.EventArgs {
-		public te(string name, long done, long total) {
+	public class ProgressEventArgs : System.EventArgs {
+		public ProgressEventArgs(string name, long done, long total) {
 			Name = name;
 			Done = done;
 			Total = total;
@@ -17,17 +17,17 @@ namespace am.an {
 	}
 
 	/// <summary>
-	/// What the LZMA encoder reports its progress to: raises the handler with a te that says how much of total is coded;
+	/// What the LZMA encoder reports its progress to: raises the handler with a ProgressEventArgs that says how much of total is coded;
 	/// unless everyReport is set, only when the whole percent has changed.
 	/// </summary>
-	public class tc : ao.ICodeProgress {
+	public class CoderProgress : SharpCompress.Compressors.LZMA.ICodeProgress {
 		private readonly string _name;
-		private readonly System.EventHandler<te> _handler;
+		private readonly System.EventHandler<ProgressEventArgs> _handler;
 		private readonly long _total;
 		private readonly bool _everyReport;
 		private long _lastPercent = -1;
 
-		public tc(string name, System.EventHandler<te> handler, long total, bool everyReport) {
+		public CoderProgress(string name, System.EventHandler<ProgressEventArgs> handler, long total, bool everyReport) {
 			_name = name;
 			_handler = handler;
 			_total = total;
@@ -45,7 +45,7 @@ namespace am.an {
 			}
 
 			if (_handler != null) {
-				_handler(this, new te(_name, inSize, _total));
+				_handler(this, new ProgressEventArgs(_name, inSize, _total));
 			}
 		}
 	}

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using am.an;
 using ICSharpCode.SharpZipLib.Tar;
 
 namespace App.Archive {
@@ -10,12 +9,12 @@ namespace App.Archive {
 	public class LzmaTarWriter : System.IDisposable {
 
 		///#Region "Fields, Properties, and Events"
-		private ru _tarballStreamWrapper;
+		private TarStreamWrapper _tarballStreamWrapper;
 		private System.IO.Stream _tarballStream;
 		private System.IO.Stream _lzmaStream;
 		private TarArchive _tar;
 
-		public event System.EventHandler<te> ProgressEvent;
+		public event System.EventHandler<ProgressEventArgs> ProgressEvent;
 
 		///#End Region
 
@@ -38,7 +37,7 @@ namespace App.Archive {
 				_tarballStream = new System.IO.FileStream(System.IO.Path.GetTempFileName(), System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.None, 4096, System.IO.FileOptions.DeleteOnClose);
 			}
 
-			_tarballStreamWrapper = new ru(_tarballStream);
+			_tarballStreamWrapper = new TarStreamWrapper(_tarballStream);
 			_tar = TarArchive.CreateOutputTarArchive(_tarballStreamWrapper);
 			_tar.RootPath = rootPath.Replace('\\', '/');
 		}
@@ -83,8 +82,7 @@ namespace App.Archive {
 		/// Finalize the archive, so it is ready for writing out
 		/// </summary>
 		public void Finish() {
-			ru wrapper = _tarballStreamWrapper;
-			wrapper.brf();
+			_tarballStreamWrapper.EndArchive();
 			_tarballStreamWrapper.Flush();
 			_tarballStreamWrapper.Seek(0, System.IO.SeekOrigin.Begin);
 
@@ -163,24 +161,24 @@ namespace App.Archive {
 
 			// Add the progress handler
 			string progressName = TextLookup.cak("");
-			System.EventHandler<te> handler = new System.EventHandler<te>(OnCoderProgress);
+			System.EventHandler<ProgressEventArgs> handler = new System.EventHandler<ProgressEventArgs>(OnCoderProgress);
 
-			tc progress = new tc(progressName, handler, _tarballStreamWrapper.Length, false);
+			CoderProgress progress = new CoderProgress(progressName, handler, _tarballStreamWrapper.Length, false);
 			encoder.Code(_tarballStreamWrapper, _lzmaStream, -1, -1, progress);
 
 			// All done.
 			_lzmaStream.Flush();
 		}
 
-		private void OnCoderProgress(object sender, te e) {
+		private void OnCoderProgress(object sender, ProgressEventArgs e) {
 			RaiseProgress(e);
 		}
 
 		/// <summary>
 		/// Raise the ProgressEvent
 		/// </summary>
-		protected void RaiseProgress(te args) {
-			System.EventHandler<te> handler = ProgressEvent;
+		protected void RaiseProgress(ProgressEventArgs args) {
+			System.EventHandler<ProgressEventArgs> handler = ProgressEvent;
 			if (handler != null) {
 				handler(this, args);
 			}
