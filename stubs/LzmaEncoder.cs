@@ -1,5 +1,5 @@
-// Stand-in for the LZMA SDK encoder that the program linked in: ao.sf (the coder property ids) and ao.ap.aq.sa (the
-// encoder), which reports to SharpCompress's ICodeProgress. The coding is handed on to SharpCompress's LZMA encoder
+// Stand-in for the LZMA SDK encoder that the program linked in: SevenZip.CoderPropID (the coder property ids) and
+// SevenZip.Compression.LZMA.Encoder, which reports to SharpCompress's ICodeProgress. The coding is handed on to SharpCompress's LZMA encoder
 // stream (SharpCompress.Compressors.LZMA.LzmaStream), so the output is a real .lzma stream.
 
 using System;
@@ -7,11 +7,11 @@ using System.IO;
 using System.Reflection;
 using SharpCompress.Compressors.LZMA;
 
-namespace ao {
+namespace SevenZip {
 	/// <summary>
-	/// The coder property ids (the LZMA SDK's CoderPropID) that LzmaTarWriter sets.
+	/// The coder property ids that LzmaTarWriter sets.
 	/// </summary>
-	public enum sf {
+	public enum CoderPropID {
 		DictionarySize = 1,
 		PosStateBits = 5,
 		LitContextBits = 6,
@@ -23,11 +23,11 @@ namespace ao {
 	}
 }
 
-namespace ao.ap.aq {
+namespace SevenZip.Compression.LZMA {
 	/// <summary>
 	/// The LZMA encoder: SetCoderProperties, then WriteCoderProperties (the 5 property bytes of a .lzma header), then Code.
 	/// </summary>
-	public class sa {
+	public class Encoder {
 		private readonly LzmaEncoderProperties _properties = new LzmaEncoderProperties();
 		private LzmaStream _coder;
 		private Stream _coderOutput;
@@ -38,7 +38,7 @@ namespace ao.ap.aq {
 		/// here are put in those arrays, found by their types, at the place of the id of the same name, and SharpCompress's
 		/// encoder checks them when the coding stream is made.
 		/// </summary>
-		public void SetCoderProperties(ao.sf[] propIDs, object[] properties) {
+		public void SetCoderProperties(CoderPropID[] propIDs, object[] properties) {
 			Array ids = null;
 			object[] values = null;
 			foreach (FieldInfo field in typeof(LzmaEncoderProperties).GetFields(BindingFlags.Instance | BindingFlags.NonPublic)) {
@@ -56,7 +56,7 @@ namespace ao.ap.aq {
 			for (int i = 0; i < propIDs.Length; i++) {
 				// The string-hiding stand-in decodes nothing, so the match finder name that LzmaTarWriter passes arrives
 				// still hidden: a name that the encoder does not know leaves its default match finder (BT4).
-				if (propIDs[i] == ao.sf.MatchFinder && !IsKnownMatchFinder(properties[i] as string)) {
+				if (propIDs[i] == CoderPropID.MatchFinder && !IsKnownMatchFinder(properties[i] as string)) {
 					continue;
 				}
 

@@ -124,25 +124,25 @@ namespace App.Archive {
 			// setup LZMA
 			bool endMarker = false;
 			bool streamMode = false;
-			ao.sf[] propIds = new ao.sf[8];
+			SevenZip.CoderPropID[] propIds = new SevenZip.CoderPropID[8];
 			object[] properties = new object[8];
-			propIds[0] = ao.sf.DictionarySize;
+			propIds[0] = SevenZip.CoderPropID.DictionarySize;
 			properties[0] = 16777216; // very important to set this higher then the source block size!
-			propIds[1] = ao.sf.PosStateBits;
+			propIds[1] = SevenZip.CoderPropID.PosStateBits;
 			properties[1] = 2;
-			propIds[2] = ao.sf.LitContextBits;
+			propIds[2] = SevenZip.CoderPropID.LitContextBits;
 			properties[2] = 3;
-			propIds[3] = ao.sf.LitPosBits;
+			propIds[3] = SevenZip.CoderPropID.LitPosBits;
 			properties[3] = 0;
-			propIds[4] = ao.sf.Algorithm;
+			propIds[4] = SevenZip.CoderPropID.Algorithm;
 			properties[4] = 2;
-			propIds[5] = ao.sf.NumFastBytes;
+			propIds[5] = SevenZip.CoderPropID.NumFastBytes;
 			properties[5] = 256;
-			propIds[6] = ao.sf.MatchFinder;
+			propIds[6] = SevenZip.CoderPropID.MatchFinder;
 			properties[6] = TextLookup.cak("aŶȵ");
-			propIds[7] = ao.sf.EndMarker;
+			propIds[7] = SevenZip.CoderPropID.EndMarker;
 			properties[7] = endMarker;
-			ao.ap.aq.sa encoder = new ao.ap.aq.sa();
+			SevenZip.Compression.LZMA.Encoder encoder = new SevenZip.Compression.LZMA.Encoder();
 			encoder.SetCoderProperties(propIds, properties);
 			encoder.WriteCoderProperties(_lzmaStream);
 
