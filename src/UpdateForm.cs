@@ -319,7 +319,7 @@ namespace App
 					global::App.MemoryFlusher.NoFlush = true;
 					if (System.IO.File.Exists(global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + nonsense + m.uj.gf(wc.cm(11833))))
 						System.IO.File.Delete(global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + nonsense + m.uj.gf(wc.cm(11833)));
-					global::ArchiveUtil.aap(global::App.AppPaths.Tempdir + "/" + strings[1] + m.uj.gf(wc.cm(11770)), global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11701)));
+					new global::ICSharpCode.SharpZipLib.Zip.FastZip().ExtractZip(global::App.AppPaths.Tempdir + "/" + strings[1] + m.uj.gf(wc.cm(11770)), global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11701)), null);
 					if (!System.IO.File.Exists(global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + nonsense + m.uj.gf(wc.cm(11833)))) {
 						System.IO.File.Copy(global::App.AppPaths.Tempdir + "/" + strings[1] + m.uj.gf(wc.cm(11770)), global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + nonsense + m.uj.gf(wc.cm(11833)), true);
 						Interaction.MsgBox(m.uj.gf(wc.cm(11836)) + global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11855)) + nonsense + m.uj.gf(wc.cm(11856)));

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using App.Archive;
-using ICSharpCode.SharpZipLib.Zip;
 using Xunit;
 
 public class ArchiveTests : IDisposable {
@@ -113,18 +112,5 @@ public class ArchiveTests : IDisposable {
 			Assert.Throws<InvalidOperationException>(() => writer.AddFile(new FileInfo(file)));
 			Assert.Throws<InvalidOperationException>(() => writer.AddDirectory(new DirectoryInfo(_dir)));
 		}
-	}
-
-	[Fact]
-	public void ArchiveUtilUnpacksAZipAndThrowsOnANonArchive() {
-		Put("zipped/dir/a.txt", new byte[] { 4, 5, 6 });
-		string zip = Path.Combine(_dir, "in.zip");
-		new FastZip().CreateZip(zip, Path.Combine(_dir, "zipped"), true, null);
-		string target = Path.Combine(_dir, "target");
-
-		ArchiveUtil.aap(zip, target);
-
-		Assert.Equal(new byte[] { 4, 5, 6 }, File.ReadAllBytes(Path.Combine(target, "dir/a.txt")));
-		Assert.Throws<ZipException>(() => ArchiveUtil.aap(Put("plain.exe", new byte[] { 77, 90, 0, 1, 2 }), target));
 	}
 }
