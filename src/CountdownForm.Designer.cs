@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using af;
 using af.ag;
 using Filtering;
-using App.l;
+using App.My;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 namespace App

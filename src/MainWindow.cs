@@ -3,7 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using af;
-using App.l;
+using App.My;
 
 namespace App {
 	/// <summary>
@@ -18,7 +18,7 @@ namespace App {
 
 		public MainWindow() {
 			InitializeComponent();
-			aea();
+			ReloadProgramList();
 		}
 
 		private void InitializeComponent() {
@@ -72,7 +72,7 @@ namespace App {
 		/// <summary>
 		/// Reloads the list of the programs installed below the launch folder.
 		/// </summary>
-		public void aea() {
+		public void ReloadProgramList() {
 			ListeProgrammes.Items.Clear();
 			if (!Directory.Exists(AppPaths.RepLancementExe)) {
 				return;

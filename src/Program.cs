@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using App.l;
+using App.My;
 using App.Resources;
 
 namespace App {

@@ -70,7 +70,7 @@ namespace App
 			// PictureBox3
 			// 
 			this.PictureBox3.Cursor = global::System.Windows.Forms.Cursors.Hand;
-			this.PictureBox3.Image = global::App.l.m.ImageResources.FaireUnDon;
+			this.PictureBox3.Image = global::App.My.Resources.ImageResources.FaireUnDon;
 			this.PictureBox3.Location = new global::System.Drawing.Point(101, 169);
 			this.PictureBox3.Name = "PictureBox3";
 			this.PictureBox3.Size = new global::System.Drawing.Size(189, 62);
@@ -80,7 +80,7 @@ namespace App
 			// 
 			// PictureBox1
 			// 
-			this.PictureBox1.Image = global::App.l.m.ImageResources.Designed_for_Windows7;
+			this.PictureBox1.Image = global::App.My.Resources.ImageResources.Designed_for_Windows7;
 			this.PictureBox1.Location = new global::System.Drawing.Point(232, 3);
 			this.PictureBox1.Name = "PictureBox1";
 			this.PictureBox1.Size = new global::System.Drawing.Size(150, 143);
@@ -156,7 +156,7 @@ namespace App
 			// 
 			this.PictureBox2.BackColor = global::System.Drawing.Color.Black;
 			this.PictureBox2.Dock = global::System.Windows.Forms.DockStyle.Top;
-			this.PictureBox2.Image = global::App.l.m.ImageResources.My7CustoBox;
+			this.PictureBox2.Image = global::App.My.Resources.ImageResources.My7CustoBox;
 			this.PictureBox2.Location = new global::System.Drawing.Point(0, 0);
 			this.PictureBox2.Name = "PictureBox2";
 			this.PictureBox2.Size = new global::System.Drawing.Size(409, 67);

@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
-using App.l;
+using App.My;
 using Dialogs;
 using Filtering;
 using Microsoft.VisualBasic;

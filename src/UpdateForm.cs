@@ -113,7 +113,7 @@ namespace App
 			//
 			this.PictureBox1.BackgroundImageLayout = global::System.Windows.Forms.ImageLayout.Stretch;
 			this.PictureBox1.Dock = global::System.Windows.Forms.DockStyle.Top;
-			this.PictureBox1.Image = global::App.l.m.ImageResources.My7Ico;
+			this.PictureBox1.Image = global::App.My.Resources.ImageResources.My7Ico;
 			this.PictureBox1.Location = new global::System.Drawing.Point(0, 0);
 			this.PictureBox1.Name = "PictureBox1";
 			this.PictureBox1.Size = new global::System.Drawing.Size(582, 61);
@@ -336,7 +336,7 @@ namespace App
 					global::System.Windows.Forms.Application.DoEvents();
 				}
 
-				global::App.l.AppForms.Forms.My7Icon.aea();
+				global::App.My.AppForms.Forms.My7Icon.ReloadProgramList();
 				global::App.MemoryFlusher.NoFlush = false;
 				CommandLink2.Enabled = true;
 				WebBrowser1.AllowNavigation = true;
@@ -388,9 +388,9 @@ namespace App
 				Interaction.MsgBox(m.uj.gf(wc.cm(11874)), MsgBoxStyle.Exclamation, m.uj.gf(wc.cm(11911)));
 				e.Cancel = true;
 			} else {
-				global::App.l.AppForms.Forms.My7Icon.Visible = true;
-				global::App.l.AppForms.Forms.My7Icon.Show();
-				global::App.l.AppForms.Forms.My7Icon.Focus();
+				global::App.My.AppForms.Forms.My7Icon.Visible = true;
+				global::App.My.AppForms.Forms.My7Icon.Show();
+				global::App.My.AppForms.Forms.My7Icon.Focus();
 			}
 		}
 

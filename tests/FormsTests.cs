@@ -13,7 +13,7 @@ using System.Threading;
 using System.Windows.Forms;
 using App;
 using App.Downloading;
-using App.l;
+using App.My;
 using Microsoft.CSharp;
 using Xunit;
 
@@ -129,7 +129,7 @@ public class FormsTests : IDisposable {
 		Assert.Empty(main.ListeProgrammes.Items);
 		Directory.CreateDirectory(Path.Combine(_dir, "Horloge"));
 		File.WriteAllText(Path.Combine(_dir, "Horloge", "Horloge.exe"), "");
-		main.aea();
+		main.ReloadProgramList();
 		Assert.Equal(new[] { "Horloge" }, main.ListeProgrammes.Items.Cast<string>());
 	}
 

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using Microsoft.VisualBasic.Devices;
 
-namespace App.l {
+namespace App.My {
 	/// <summary>
 	/// The program's "My" module: the computer, the application and the default instances of the windows.
 	/// </summary>

@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.Resources;
 
-namespace App.l.m {
+namespace App.My.Resources {
 	/// <summary>
 	/// The images of the program's Resources.resx.
 	/// </summary>
