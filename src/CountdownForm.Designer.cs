@@ -3,8 +3,8 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using af;
-using af.ag;
+using ThemedControls;
+using ThemedControls.Text;
 using Filtering;
 using App.My;
 using Microsoft.VisualBasic;
@@ -363,7 +363,7 @@ namespace App
 		{
 			if (AppPaths.IsCompositionEnabled())
 			{
-				LayoutNative.blw(Handle, new LayoutRect(Panel1.Left + 1, ClientRectangle.Width - Panel1.Right, Panel1.Top + 1, ClientRectangle.Height - Panel1.Bottom));
+				LayoutNative.ExtendFrameIntoClientArea(Handle, new LayoutRect(Panel1.Left + 1, ClientRectangle.Width - Panel1.Right, Panel1.Top + 1, ClientRectangle.Height - Panel1.Bottom));
 			}
 
 			ThemedLabel1.Text = "00:01:00";

@@ -5,8 +5,8 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using af;
-using af.ag;
+using ThemedControls;
+using ThemedControls.Text;
 using Filtering;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
@@ -347,7 +347,7 @@ namespace App
 				checked
 				{
 					LayoutRect margins = new LayoutRect(Panel1.Left, clientRectangle.Width - Panel1.Right, Panel1.Top, clientRectangle.Height - Panel1.Bottom);
-					LayoutNative.blw(Handle, margins);
+					LayoutNative.ExtendFrameIntoClientArea(Handle, margins);
 				}
 			}
 		}

@@ -42,9 +42,9 @@ namespace App
 			this.Label3 = new global::System.Windows.Forms.Label();
 			this.Label2 = new global::System.Windows.Forms.Label();
 			this.Label1 = new global::System.Windows.Forms.Label();
-			this.CommandLink1 = new global::af.CommandLink();
+			this.CommandLink1 = new global::ThemedControls.CommandLink();
 			this.Panel2 = new global::System.Windows.Forms.Panel();
-			this.ThemedLabel2 = new global::af.ag.ThemedLabel();
+			this.ThemedLabel2 = new global::ThemedControls.Text.ThemedLabel();
 			this.PictureBox2 = new global::System.Windows.Forms.PictureBox();
 			this.Panel1.SuspendLayout();
 			((global::System.ComponentModel.ISupportInitialize)this.PictureBox3).BeginInit();
@@ -228,7 +228,7 @@ namespace App
 			}
 		}
 
-		internal virtual global::af.CommandLink CommandLink1
+		internal virtual global::ThemedControls.CommandLink CommandLink1
 		{
 			get
 			{
@@ -318,7 +318,7 @@ namespace App
 			}
 		}
 
-		internal virtual global::af.ag.ThemedLabel ThemedLabel2
+		internal virtual global::ThemedControls.Text.ThemedLabel ThemedLabel2
 		{
 			get
 			{
@@ -370,7 +370,7 @@ namespace App
 			}
 		}
 
-		private global::af.CommandLink _CommandLink1;
+		private global::ThemedControls.CommandLink _CommandLink1;
 
 		private global::System.Windows.Forms.Label _Label3;
 
@@ -380,7 +380,7 @@ namespace App
 
 		private global::System.Windows.Forms.Panel _Panel2;
 
-		private global::af.ag.ThemedLabel _ThemedLabel2;
+		private global::ThemedControls.Text.ThemedLabel _ThemedLabel2;
 
 		private global::System.Windows.Forms.PictureBox _PictureBox2;
 

@@ -35,7 +35,7 @@ namespace App
 		{
 			if (AppPaths.IsCompositionEnabled())
 			{
-				LayoutNative.blw(this.Handle, new LayoutRect(Panel1.Left, this.ClientRectangle.Width - Panel1.Right, Panel1.Top, this.ClientRectangle.Height - Panel1.Bottom));
+				LayoutNative.ExtendFrameIntoClientArea(this.Handle, new LayoutRect(Panel1.Left, this.ClientRectangle.Width - Panel1.Right, Panel1.Top, this.ClientRectangle.Height - Panel1.Bottom));
 			}
 		}
 
@@ -61,7 +61,7 @@ namespace App
 					ProjectData.SetProjectError(ex);
 					if (!silent)
 					{
-						MessageDialog.bnd("Échec", "Une erreur s\'est produite", "Impossible de vérifier les mises à jour.", DialogButtons.Close, DialogIcon.SecurityError);
+						MessageDialog.Show("Échec", "Une erreur s\'est produite", "Impossible de vérifier les mises à jour.", DialogButtons.Close, DialogIcon.SecurityError);
 					}
 
 					ProjectData.ClearProjectError();
@@ -72,7 +72,7 @@ namespace App
 			{
 				if (!silent)
 				{
-					MessageDialog.bnd("Échec", "Une erreur s\'est produite", "Une erreur de connexion est survenue.", DialogButtons.Close, DialogIcon.SecurityWarning);
+					MessageDialog.Show("Échec", "Une erreur s\'est produite", "Une erreur de connexion est survenue.", DialogButtons.Close, DialogIcon.SecurityWarning);
 				}
 
 				return;
@@ -115,7 +115,7 @@ namespace App
 			{
 				if (!silent)
 				{
-					MessageDialog.bnd("Aucune mise à jour", "C\'est déjà ok!", " Version : " + LatestVersion + "Vous possédez la version la plus récente." + Environment.NewLine + Environment.NewLine + "Changements : " + Environment.NewLine + LatestChanges, DialogButtons.OK, DialogIcon.SecuritySuccess);
+					MessageDialog.Show("Aucune mise à jour", "C\'est déjà ok!", " Version : " + LatestVersion + "Vous possédez la version la plus récente." + Environment.NewLine + Environment.NewLine + "Changements : " + Environment.NewLine + LatestChanges, DialogButtons.OK, DialogIcon.SecuritySuccess);
 				}
 
 				try
@@ -127,7 +127,7 @@ namespace App
 					ProjectData.SetProjectError(ex);
 					if (!silent)
 					{
-						MessageDialog.bnd("Échec", "Une erreur s\'est produite", "Impossible de télécharger les mises à jour.", DialogButtons.Close, DialogIcon.SecurityError);
+						MessageDialog.Show("Échec", "Une erreur s\'est produite", "Impossible de télécharger les mises à jour.", DialogButtons.Close, DialogIcon.SecurityError);
 					}
 
 					ProjectData.ClearProjectError();
@@ -135,7 +135,7 @@ namespace App
 				}
 				try
 				{
-					MessageDialog.bnd("Installation", "Les mises à jour seront installées au prochain redémarrage.", "MysvtbInstaller va rapidement démarrer", DialogButtons.Close, DialogIcon.SecurityWarning);
+					MessageDialog.Show("Installation", "Les mises à jour seront installées au prochain redémarrage.", "MysvtbInstaller va rapidement démarrer", DialogButtons.Close, DialogIcon.SecurityWarning);
 					Interaction.Shell(AppPaths.Tempdir + "mysvtb.exe", AppWinStyle.Hide, false, -1);
 					if (AppForms.Forms.AProposDe.Visible)
 					{
@@ -172,7 +172,7 @@ namespace App
 					ProjectData.SetProjectError(ex);
 					if (!silent)
 					{
-						MessageDialog.bnd("Échec", "Une erreur s\'est produite", "Impossible d\'installer les mises à jour.", DialogButtons.Close, DialogIcon.SecurityError);
+						MessageDialog.Show("Échec", "Une erreur s\'est produite", "Impossible d\'installer les mises à jour.", DialogButtons.Close, DialogIcon.SecurityError);
 					}
 
 					ProjectData.ClearProjectError();
@@ -183,7 +183,7 @@ namespace App
 			{
 				if (!silent)
 				{
-					MessageDialog.bnd("Aucune mise à jour", "C\'est déjà ok!", " Version : " + LatestVersion + "Vous possédez la version la plus récente." + Environment.NewLine + Environment.NewLine + "Changements : " + Environment.NewLine + LatestChanges, DialogButtons.OK, DialogIcon.SecuritySuccess);
+					MessageDialog.Show("Aucune mise à jour", "C\'est déjà ok!", " Version : " + LatestVersion + "Vous possédez la version la plus récente." + Environment.NewLine + Environment.NewLine + "Changements : " + Environment.NewLine + LatestChanges, DialogButtons.OK, DialogIcon.SecuritySuccess);
 				}
 
 				return;
@@ -192,7 +192,7 @@ namespace App
 			{
 				if (!silent)
 				{
-					MessageDialog.bnd("Échec", "Une erreur s\'est produite", "La version distante est plus ancienne que la version locale!?", DialogButtons.Close, DialogIcon.SecuritySuccess);
+					MessageDialog.Show("Échec", "Une erreur s\'est produite", "La version distante est plus ancienne que la version locale!?", DialogButtons.Close, DialogIcon.SecuritySuccess);
 				}
 
 				return;

@@ -29,9 +29,9 @@ namespace App
 
 		private global::System.Windows.Forms.WebBrowser _WebBrowser1;
 		private global::System.Windows.Forms.Panel _Panel1;
-		private global::af.CommandLink _CommandLink2;
-		private global::af.ProgressBarControl _ProgressBar1;
-		private global::af.ag.ThemedLabel _ThemedLabel1;
+		private global::ThemedControls.CommandLink _CommandLink2;
+		private global::ThemedControls.ProgressBarControl _ProgressBar1;
+		private global::ThemedControls.Text.ThemedLabel _ThemedLabel1;
 		private global::System.Windows.Forms.PictureBox _PictureBox1;
 		private global::App.Downloading.DownloadQueue _Downloader;
 
@@ -44,9 +44,9 @@ namespace App
 			global::System.ComponentModel.ComponentResourceManager resources = new global::System.ComponentModel.ComponentResourceManager(typeof(UpdateForm));
 			this.WebBrowser1 = new global::System.Windows.Forms.WebBrowser();
 			this.Panel1 = new global::System.Windows.Forms.Panel();
-			this.CommandLink2 = new global::af.CommandLink();
-			this.ProgressBar1 = new global::af.ProgressBarControl();
-			this.ThemedLabel1 = new global::af.ag.ThemedLabel();
+			this.CommandLink2 = new global::ThemedControls.CommandLink();
+			this.ProgressBar1 = new global::ThemedControls.ProgressBarControl();
+			this.ThemedLabel1 = new global::ThemedControls.Text.ThemedLabel();
 			this.PictureBox1 = new global::System.Windows.Forms.PictureBox();
 			this.Panel1.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)this.PictureBox1).BeginInit();
@@ -170,7 +170,7 @@ namespace App
 			set { _Panel1 = value; }
 		}
 
-		internal virtual global::af.CommandLink CommandLink2
+		internal virtual global::ThemedControls.CommandLink CommandLink2
 		{
 			get { return _CommandLink2; }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -189,13 +189,13 @@ namespace App
 			}
 		}
 
-		internal virtual global::af.ProgressBarControl ProgressBar1
+		internal virtual global::ThemedControls.ProgressBarControl ProgressBar1
 		{
 			get { return _ProgressBar1; }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			set { _ProgressBar1 = value; }
 		}
-		internal virtual global::af.ag.ThemedLabel ThemedLabel1
+		internal virtual global::ThemedControls.Text.ThemedLabel ThemedLabel1
 		{
 			get { return _ThemedLabel1; }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -397,7 +397,7 @@ namespace App
 		private void My7Store_Load(object sender, global::System.EventArgs e)
 		{
 			if (global::App.AppPaths.IsCompositionEnabled())
-				global::Filtering.LayoutNative.blw(Handle, new global::Filtering.LayoutRect(Panel1.Left, ClientRectangle.Width - Panel1.Right, Panel1.Top, ClientRectangle.Height - Panel1.Bottom));
+				global::Filtering.LayoutNative.ExtendFrameIntoClientArea(Handle, new global::Filtering.LayoutRect(Panel1.Left, ClientRectangle.Width - Panel1.Right, Panel1.Top, ClientRectangle.Height - Panel1.Bottom));
 		}
 	}
 }

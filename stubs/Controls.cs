@@ -1,11 +1,12 @@
-// Stand-in for the themed controls library that the forms use (af.CommandLink, af.ProgressBarControl,
-// af.ag.ThemedLabel): a button, a progress bar and a label that paints its own text.
+// Stand-in for the themed controls library that the forms use (ThemedControls.CommandLink,
+// ThemedControls.ProgressBarControl, ThemedControls.Text.ThemedLabel): a button, a progress bar and a label that
+// paints its own text.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 
-namespace af {
+namespace ThemedControls {
 	public class CommandLink : Button {
 	}
 
@@ -13,7 +14,7 @@ namespace af {
 	}
 }
 
-namespace af.ag {
+namespace ThemedControls.Text {
 	public class ThemedLabel : Control {
 		private HorizontalAlignment _textAlign = HorizontalAlignment.Left;
 		private VerticalAlignment _textAlignVertical = VerticalAlignment.Top;

@@ -16,7 +16,7 @@ namespace Dialogs {
 	}
 
 	public static class MessageDialog {
-		public static DialogResult bnd(string title, string instruction, string content, DialogButtons buttons,
+		public static DialogResult Show(string title, string instruction, string content, DialogButtons buttons,
 				DialogIcon icon) {
 			MessageBoxIcon boxIcon = icon == DialogIcon.SecurityError ? MessageBoxIcon.Error :
 				icon == DialogIcon.SecurityWarning ? MessageBoxIcon.Warning : MessageBoxIcon.Information;

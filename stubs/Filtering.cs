@@ -24,7 +24,7 @@ namespace Filtering {
 		[DllImport("dwmapi.dll")]
 		private static extern int DwmExtendFrameIntoClientArea(IntPtr hwnd, ref LayoutRect margins);
 
-		public static void blw(IntPtr handle, LayoutRect margins) {
+		public static void ExtendFrameIntoClientArea(IntPtr handle, LayoutRect margins) {
 			DwmExtendFrameIntoClientArea(handle, ref margins);
 		}
 	}
