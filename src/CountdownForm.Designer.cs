@@ -184,7 +184,7 @@ namespace App
 			Icon = ((Icon) (resources_.GetObject("$this.Icon")));
 			MaximizeBox = false;
 			MinimizeBox = false;
-			Name = "cd";
+			Name = "CountdownForm";
 			StartPosition = FormStartPosition.CenterScreen;
 			TopMost = true;
 			Panel2.ResumeLayout(false);

@@ -146,7 +146,7 @@ namespace App
 			Icon = (Icon)resources.GetObject("$this.Icon");
 			MaximizeBox = false;
 			MinimizeBox = false;
-			Name = "aac";
+			Name = "PrintPreviewForm";
 			StartPosition = FormStartPosition.CenterScreen;
 			TopMost = true;
 			Panel6.ResumeLayout(false);

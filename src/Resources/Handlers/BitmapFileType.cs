@@ -51,9 +51,9 @@ namespace App.Resources.Handlers
 		public override string OpenFileFilter =>
 			FileFilterBuilder.Build( this.Name, new[] { @".My7CustoBox", @".My7CB", @".My7CustomBox" } );
 
-		public override Resource? FromFileToAdd( Stream file, string filaName, ushort id, AddOptions resStream )
+		public override Resource? FromFileToAdd( Stream file, string fileName, ushort language, AddOptions options )
 		{
-			return this.BaseReadFileToAdd( file, filaName, null );
+			return this.BaseReadFileToAdd( file, fileName, null );
 		}
 
 		public override Resource? FromFileToUpdate( Stream file, string fileName, DocumentContext parentRes )
@@ -64,9 +64,9 @@ namespace App.Resources.Handlers
 		/// <summary>
 		/// Helper to handle both read methods in a base code.
 		/// </summary>
-		private Resource? BaseReadFileToAdd( Stream file, string filaName, DocumentContext? parentRes )
+		private Resource? BaseReadFileToAdd( Stream file, string fileName, DocumentContext? parentRes )
 		{
-			if ( !HasExtension( filaName, new[] { @".My7CustoBox", @".My7CB", @".My7CustomBox" } ) )
+			if ( !HasExtension( fileName, new[] { @".My7CustoBox", @".My7CB", @".My7CustomBox" } ) )
 			{
 				return null;
 			}

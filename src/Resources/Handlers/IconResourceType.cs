@@ -46,7 +46,7 @@ namespace App.Resources.Handlers {
 		}
 
 		public override Resource FromFileToAdd(System.IO.Stream input, string extension, ushort language,
-				AddOptions type) {
+				AddOptions options) {
 			IconGroupData grp;
 
 			if (ResourceTypeBase.IsExtensionContained(extension, new[] { ResourceTypeBase.ExtensionCUR })) {
@@ -55,7 +55,7 @@ namespace App.Resources.Handlers {
 				throw new ArgumentException();
 			}
 
-			grp.Import(type, language);
+			grp.Import(options, language);
 			return new IconGroupResource(grp, null);
 		}
 

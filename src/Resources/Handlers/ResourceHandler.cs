@@ -23,7 +23,7 @@ namespace App.Resources.Handlers
             return ResourceFactory.FromResource_BinaryBlob(resource, contentsExtracted);
         }
 
-        public override Resource FromFileToAdd(Stream contentsFile, string filenamePathToAdd, ushort typeId, AddOptions options)
+        public override Resource FromFileToAdd(Stream contentsFile, string filenamePathToAdd, ushort language, AddOptions options)
         {
             throw new NotSupportedException();
         }

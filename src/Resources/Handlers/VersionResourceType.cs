@@ -22,7 +22,7 @@ namespace App.Resources.Handlers {
 		}
 
 		public override Resource FromFileToAdd(Stream input, string extension, ushort language,
-				AddOptions type) {
+				AddOptions options) {
 			throw new NotSupportedException();
 		}
 
