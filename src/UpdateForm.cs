@@ -282,9 +282,9 @@ namespace App
 			global::System.Windows.Forms.Application.DoEvents();
 			if (Operators.CompareString(strings[1], m.uj.gf(wc.cm(11753)), false) != 0) {
 				string[] FileNames = filevar.Split('-');
-				string nonsense = strings[1].Replace("/" + FileNames[FileNames.Count() - 1], "");
+				string programName = strings[1].Replace("/" + FileNames[FileNames.Count() - 1], "");
 
-				if (!IsUnderFolder(global::App.AppPaths.Tempdir, global::App.AppPaths.Tempdir + "/" + strings[1] + m.uj.gf(wc.cm(11770))) || !IsUnderFolder(global::App.AppPaths.RepLancementExe, global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + nonsense + m.uj.gf(wc.cm(11833)))) {
+				if (!IsUnderFolder(global::App.AppPaths.Tempdir, global::App.AppPaths.Tempdir + "/" + strings[1] + m.uj.gf(wc.cm(11770))) || !IsUnderFolder(global::App.AppPaths.RepLancementExe, global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + programName + m.uj.gf(wc.cm(11833)))) {
 					global::App.MemoryFlusher.NoFlush = false;
 					CommandLink2.Enabled = true;
 					WebBrowser1.AllowNavigation = true;
@@ -317,20 +317,20 @@ namespace App
 					// Create the folder first
 					global::System.IO.Directory.CreateDirectory(global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11816)));
 					global::App.MemoryFlusher.NoFlush = true;
-					if (System.IO.File.Exists(global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + nonsense + m.uj.gf(wc.cm(11833))))
-						System.IO.File.Delete(global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + nonsense + m.uj.gf(wc.cm(11833)));
+					if (System.IO.File.Exists(global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + programName + m.uj.gf(wc.cm(11833))))
+						System.IO.File.Delete(global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + programName + m.uj.gf(wc.cm(11833)));
 					new global::ICSharpCode.SharpZipLib.Zip.FastZip().ExtractZip(global::App.AppPaths.Tempdir + "/" + strings[1] + m.uj.gf(wc.cm(11770)), global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11701)), null);
-					if (!System.IO.File.Exists(global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + nonsense + m.uj.gf(wc.cm(11833)))) {
-						System.IO.File.Copy(global::App.AppPaths.Tempdir + "/" + strings[1] + m.uj.gf(wc.cm(11770)), global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + nonsense + m.uj.gf(wc.cm(11833)), true);
-						Interaction.MsgBox(m.uj.gf(wc.cm(11836)) + global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11855)) + nonsense + m.uj.gf(wc.cm(11856)));
+					if (!System.IO.File.Exists(global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + programName + m.uj.gf(wc.cm(11833)))) {
+						System.IO.File.Copy(global::App.AppPaths.Tempdir + "/" + strings[1] + m.uj.gf(wc.cm(11770)), global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + programName + m.uj.gf(wc.cm(11833)), true);
+						Interaction.MsgBox(m.uj.gf(wc.cm(11836)) + global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11855)) + programName + m.uj.gf(wc.cm(11856)));
 					}
 					ThemedLabel1.Text = m.uj.gf(wc.cm(11779));
 					global::System.Windows.Forms.Application.DoEvents();
 				} catch (global::System.Exception ex) {
 					// Redundancy is better than sorry, 
-					if (!System.IO.File.Exists(global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + nonsense + m.uj.gf(wc.cm(11833))) && System.IO.File.Exists(global::App.AppPaths.Tempdir + "/" + strings[1] + m.uj.gf(wc.cm(11770)))) {
-						System.IO.File.Copy(global::App.AppPaths.Tempdir + "/" + strings[1] + m.uj.gf(wc.cm(11770)), global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + nonsense + m.uj.gf(wc.cm(11833)), true);
-						Interaction.MsgBox(m.uj.gf(wc.cm(11836)) + global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11855)) + nonsense + m.uj.gf(wc.cm(11856)));
+					if (!System.IO.File.Exists(global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + programName + m.uj.gf(wc.cm(11833))) && System.IO.File.Exists(global::App.AppPaths.Tempdir + "/" + strings[1] + m.uj.gf(wc.cm(11770)))) {
+						System.IO.File.Copy(global::App.AppPaths.Tempdir + "/" + strings[1] + m.uj.gf(wc.cm(11770)), global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11825)) + programName + m.uj.gf(wc.cm(11833)), true);
+						Interaction.MsgBox(m.uj.gf(wc.cm(11836)) + global::App.AppPaths.RepLancementExe + m.uj.gf(wc.cm(11855)) + programName + m.uj.gf(wc.cm(11856)));
 					}
 					ThemedLabel1.Text = m.uj.gf(wc.cm(11779));
 					global::System.Windows.Forms.Application.DoEvents();
