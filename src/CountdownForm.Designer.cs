@@ -72,8 +72,7 @@ namespace App
 		private void InitializeComponent()
 		{
 			components = new System.ComponentModel.Container();
-			System.Type resources = typeof(CountdownForm);
-			System.ComponentModel.ComponentResourceManager resources_ = new System.ComponentModel.ComponentResourceManager(resources);
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CountdownForm));
 			MonTimer = new Timer(components);
 			ThemedLabel1 = new ThemedLabel();
 			Panel2 = new Panel();
@@ -91,7 +90,7 @@ namespace App
 			//ThemedLabel1
 			//
 			ThemedLabel1.Dock = DockStyle.Fill;
-			ThemedLabel1.Font = new System.Drawing.Font("Microsoft Sans Serif", 36f, FontStyle.Bold | FontStyle.Italic, GraphicsUnit.Point, unchecked((byte) (0)));
+			ThemedLabel1.Font = new System.Drawing.Font("Microsoft Sans Serif", 36f, FontStyle.Bold | FontStyle.Italic, GraphicsUnit.Point, 0);
 			ThemedLabel1.Location = new Point(0, 0);
 			ThemedLabel1.Name = "ThemedLabel1";
 			ThemedLabel1.SingleLine = false;
@@ -107,7 +106,7 @@ namespace App
 			//
 			Panel2.Controls.Add(ThemedLabel1);
 			Panel2.Cursor = Cursors.Hand;
-			Panel2.Font = new System.Drawing.Font("Microsoft Sans Serif", 14.25f, FontStyle.Bold, GraphicsUnit.Point, unchecked((byte) (0)));
+			Panel2.Font = new System.Drawing.Font("Microsoft Sans Serif", 14.25f, FontStyle.Bold, GraphicsUnit.Point, 0);
 			Panel2.Location = new Point(39, 119);
 			Panel2.Name = "Panel2";
 			Panel2.Size = new Size(167, 61);
@@ -116,7 +115,7 @@ namespace App
 			//ThemedLabel3
 			//
 			ThemedLabel3.Dock = DockStyle.Fill;
-			ThemedLabel3.Font = new System.Drawing.Font("Microsoft Sans Serif", 14.25f, FontStyle.Bold, GraphicsUnit.Point, unchecked((byte) (0)));
+			ThemedLabel3.Font = new System.Drawing.Font("Microsoft Sans Serif", 14.25f, FontStyle.Bold, GraphicsUnit.Point, 0);
 			ThemedLabel3.Location = new Point(0, 0);
 			ThemedLabel3.Name = "ThemedLabel3";
 			ThemedLabel3.SingleLine = false;
@@ -132,7 +131,7 @@ namespace App
 			//
 			Panel6.Controls.Add(ThemedLabel3);
 			Panel6.Cursor = Cursors.Hand;
-			Panel6.Font = new System.Drawing.Font("Microsoft Sans Serif", 18f, FontStyle.Bold, GraphicsUnit.Point, unchecked((byte) (0)));
+			Panel6.Font = new System.Drawing.Font("Microsoft Sans Serif", 18f, FontStyle.Bold, GraphicsUnit.Point, 0);
 			Panel6.Location = new Point(12, 12);
 			Panel6.Name = "Panel6";
 			Panel6.Size = new Size(374, 76);
@@ -181,7 +180,7 @@ namespace App
 			Controls.Add(Panel6);
 			Controls.Add(Panel1);
 			FormBorderStyle = FormBorderStyle.Fixed3D;
-			Icon = ((Icon) (resources_.GetObject("$this.Icon")));
+			Icon = ((Icon) (resources.GetObject("$this.Icon")));
 			MaximizeBox = false;
 			MinimizeBox = false;
 			Name = "CountdownForm";

@@ -243,16 +243,14 @@ namespace App
 			set
 			{
 				EventHandler value2 = CommandLink2_Click;
-				CommandLink commandLink = _CommandLink2;
-				if (commandLink != null)
+				if (_CommandLink2 != null)
 				{
-					commandLink.Click -= value2;
+					_CommandLink2.Click -= value2;
 				}
 				_CommandLink2 = value;
-				commandLink = _CommandLink2;
-				if (commandLink != null)
+				if (_CommandLink2 != null)
 				{
-					commandLink.Click += value2;
+					_CommandLink2.Click += value2;
 				}
 			}
 		}
@@ -267,16 +265,14 @@ namespace App
 			set
 			{
 				EventHandler value2 = CommandLink1_Click;
-				CommandLink commandLink = _CommandLink1;
-				if (commandLink != null)
+				if (_CommandLink1 != null)
 				{
-					commandLink.Click -= value2;
+					_CommandLink1.Click -= value2;
 				}
 				_CommandLink1 = value;
-				commandLink = _CommandLink1;
-				if (commandLink != null)
+				if (_CommandLink1 != null)
 				{
-					commandLink.Click += value2;
+					_CommandLink1.Click += value2;
 				}
 			}
 		}
@@ -291,16 +287,14 @@ namespace App
 			set
 			{
 				PrintPageEventHandler value2 = PrintDocument1_PrintPage;
-				PrintDocument printDocument = _PrintDocument1;
-				if (printDocument != null)
+				if (_PrintDocument1 != null)
 				{
-					printDocument.PrintPage -= value2;
+					_PrintDocument1.PrintPage -= value2;
 				}
 				_PrintDocument1 = value;
-				printDocument = _PrintDocument1;
-				if (printDocument != null)
+				if (_PrintDocument1 != null)
 				{
-					printDocument.PrintPage += value2;
+					_PrintDocument1.PrintPage += value2;
 				}
 			}
 		}

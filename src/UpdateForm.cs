@@ -96,7 +96,7 @@ namespace App
 			//
 			//ThemedLabel1
 			//
-			this.ThemedLabel1.Font = new global::System.Drawing.Font("Segoe UI", 9f, global::System.Drawing.FontStyle.Italic, global::System.Drawing.GraphicsUnit.Point, Conversions.ToByte("0"));
+			this.ThemedLabel1.Font = new global::System.Drawing.Font("Segoe UI", 9f, global::System.Drawing.FontStyle.Italic, global::System.Drawing.GraphicsUnit.Point, 0);
 			this.ThemedLabel1.Location = new global::System.Drawing.Point(349, 490);
 			this.ThemedLabel1.Name = "ThemedLabel1";
 			this.ThemedLabel1.SingleLine = false;
@@ -150,8 +150,7 @@ namespace App
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			set {
 
-                System.Windows.Forms.WebBrowserDocumentCompletedEventHandler _WebBrowser1_DocumentCompleted = default(System.Windows.Forms.WebBrowserDocumentCompletedEventHandler);
-                _WebBrowser1_DocumentCompleted = this.WebBrowser1_DocumentCompleted;
+                System.Windows.Forms.WebBrowserDocumentCompletedEventHandler _WebBrowser1_DocumentCompleted = this.WebBrowser1_DocumentCompleted;
 
                 if (_WebBrowser1 != null) {
                     _WebBrowser1.DocumentCompleted -= _WebBrowser1_DocumentCompleted;
@@ -176,8 +175,7 @@ namespace App
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			set {
 
-                System.EventHandler _CommandLink2_Click = default(System.EventHandler);
-                _CommandLink2_Click = this.CommandLink2_Click;
+                System.EventHandler _CommandLink2_Click = this.CommandLink2_Click;
 
                 if (_CommandLink2 != null) {
                     _CommandLink2.Click -= _CommandLink2_Click;
@@ -214,12 +212,9 @@ namespace App
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			set {
 
-                App.Downloading.DownloadQueue.QueueCompletedHandler _Downloader_CompletedQueue = default(App.Downloading.DownloadQueue.QueueCompletedHandler);
-                _Downloader_CompletedQueue = this.OnQueueCompleted;
-                App.Downloading.DownloadQueue.FileCompletedHandler _Downloader_CompletedFile = default(App.Downloading.DownloadQueue.FileCompletedHandler);
-                _Downloader_CompletedFile = this.OnQueueFileCompleted;
-                App.Downloading.DownloadQueue.ProgressChangedHandler _Downloader_Percentage = default(App.Downloading.DownloadQueue.ProgressChangedHandler);
-                _Downloader_Percentage = this.ReportProgress;
+                App.Downloading.DownloadQueue.QueueCompletedHandler _Downloader_CompletedQueue = this.OnQueueCompleted;
+                App.Downloading.DownloadQueue.FileCompletedHandler _Downloader_CompletedFile = this.OnQueueFileCompleted;
+                App.Downloading.DownloadQueue.ProgressChangedHandler _Downloader_Percentage = this.ReportProgress;
 
                 if (_Downloader != null) {
                     _Downloader.CompletedQueue -= _Downloader_CompletedQueue;

@@ -5,8 +5,7 @@ namespace App.Text {
 
 		public IdentifierSpec(string idString, bool postStringMode)
 {
-			string initial = "";
-			this.IDString =  TextLookup.cak(initial);
+			this.IDString =  TextLookup.cak("");
 			this.IDString = idString;
 			this.PostStringMode = postStringMode;
 		}
@@ -17,8 +16,7 @@ namespace App.Text {
 		public bool EmptyAllowed;
 
 		public CharacterSet() {
-			string initial = "";
-			this.Chars =  TextLookup.cak(initial);
+			this.Chars =  TextLookup.cak("");
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using App.FileTypes;
 
 namespace App.Resources.Handlers {
@@ -18,14 +17,8 @@ namespace App.Resources.Handlers {
 		#region core overrides
 
 		protected internal override void OnRemove(bool noOperation, Resource.CloseEditorHandler closeEditor) {
-			IEnumerator<IResourceItem> enumerator;
-
-			enumerator = Members.GetEnumerator();
-			using (enumerator) {
-				while (enumerator.MoveNext()) {
-					var member = enumerator.Current;
-					closeEditor(member.ResourceData.Lang);
-				}
+			foreach (var member in Members) {
+				closeEditor(member.ResourceData.Lang);
 			}
 		}
 

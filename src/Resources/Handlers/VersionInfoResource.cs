@@ -217,7 +217,6 @@ namespace App.Resources.Handlers {
 		/// A copy of the fixed file information.
 		/// </returns>
 		public Dictionary<string, string> GetValueCopy() {
-			VersionInfoNode VSVersionInfo = this.VSVersionInfo;
 			var dictionary = VSVersionInfo.Value as Dictionary<string, string>;
 			return new Dictionary<string, string>(dictionary);
 		}
