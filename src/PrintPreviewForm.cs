@@ -337,12 +337,7 @@ namespace App
 		{
 			if (AppPaths.IsCompositionEnabled())
 			{
-				Rectangle clientRectangle = ClientRectangle;
-				checked
-				{
-					LayoutRect margins = new LayoutRect(Panel1.Left, clientRectangle.Width - Panel1.Right, Panel1.Top, clientRectangle.Height - Panel1.Bottom);
-					LayoutNative.ExtendFrameIntoClientArea(Handle, margins);
-				}
+				LayoutNative.ExtendFrameIntoClientArea(Handle, new LayoutRect(Panel1.Left, ClientRectangle.Width - Panel1.Right, Panel1.Top, ClientRectangle.Height - Panel1.Bottom));
 			}
 		}
 	}
