@@ -17,8 +17,8 @@ namespace App.Archive {
 	}
 
 	/// <summary>
-	/// What the LZMA encoder reports its progress to: raises the handler with a ProgressEventArgs that says how much of total is coded;
-	/// unless everyReport is set, only when the whole percent has changed.
+	/// What the LZMA encoder reports its progress to: raises the handler with a ProgressEventArgs that says how much of
+	/// total is coded; unless everyReport is set, only when the whole percent has changed.
 	/// </summary>
 	public class CoderProgress : SharpCompress.Compressors.LZMA.ICodeProgress {
 		private readonly string _name;
